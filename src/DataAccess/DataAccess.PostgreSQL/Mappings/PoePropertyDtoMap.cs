@@ -1,0 +1,23 @@
+using Prireto.Common.DataAccess;
+using Prireto.Onboarding.DataAccess.Domain;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Metadata.Builders;
+
+namespace Prireto.Onboarding.DataAccess.PostgreSQL.Mappings;
+
+public class PoePropertyDtoMap : EntityTypeConfiguration<PoePropertyDto>
+{
+    protected override void BaseConfigure(EntityTypeBuilder<PoePropertyDto> builder)
+    {
+        builder.ToTable("poe_property");
+
+        builder.Property(x => x.Id)
+            .ValueGeneratedOnAdd();
+        
+        builder.HasKey(x => new { x.VehicleId, x.ProductTypeId, x.Module, x.ProductTypePropertyId });
+
+        builder.HasOne(x => x.Product)
+            .WithMany(x => x.PoeProperties)
+            .HasForeignKey(x => new { x.VehicleId, x.ProductTypeId, x.Module });
+    }
+}
