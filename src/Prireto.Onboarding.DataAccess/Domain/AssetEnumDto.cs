@@ -1,0 +1,6 @@
+namespace Prireto.Onboarding.DataAccess.Domain;
+
+public class AssetEnumDto
+{
+    public int Id { get; set; }
+}

@@ -1,0 +1,5 @@
+namespace Prireto.Onboarding.DataAccess.Domain;
+
+public class PoePropertyDto : ProductPropertyDto
+{
+}
