@@ -12,7 +12,7 @@ namespace Prireto.Common.DataAccess.PostgreSQL;
 public abstract class BulkCopyBuilder<T, TBuilder>(NpgsqlConnection connection) where TBuilder : BulkCopyBuilder<T, TBuilder>
 {
     private string _schema = "public";
-    private string _table = ToSnakeCase(typeof(T).Name);
+    private string _table = string.Empty;
     private string[] _excludedColumns = [];
     protected bool Direct;
     protected string[] ConflictColumns = [];
