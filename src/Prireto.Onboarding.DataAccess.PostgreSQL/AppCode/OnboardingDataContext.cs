@@ -90,87 +90,62 @@ namespace Prireto.Onboarding.DataAccess.PostgreSQL.AppCode
 
         public async Task RefreshAssetTypeAsync(Action refresh, CancellationToken cancellationToken)
         {
-            var connection = await GetOpenNpgsqlConnectionAsync();
-            try
+            await using var connection = await GetOpenNpgsqlConnectionAsync();
+            connection.Notification += (_, _) => refresh();
+
+            await using (var command = new NpgsqlCommand("LISTEN asset_types_changed;", connection))
             {
-                connection.Notification += (_, _) => refresh();
-
-                var command = new NpgsqlCommand("LISTEN asset_types_changed;", connection);
-                try
-                {
-                    await command.ExecuteNonQueryAsync(cancellationToken);
-                }
-                finally { await command.DisposeAsync(); }
-
-                while (!cancellationToken.IsCancellationRequested)
-                    await connection.WaitAsync(cancellationToken);
+                await command.ExecuteNonQueryAsync(cancellationToken);
             }
-            finally { await connection.DisposeAsync(); }
+
+            while (!cancellationToken.IsCancellationRequested)
+                await connection.WaitAsync(cancellationToken);
         }
 
         public async Task RefreshDisplayConfigurationAsync(Action refresh, CancellationToken cancellationToken)
         {
-            var connection = await GetOpenNpgsqlConnectionAsync();
-            try
+            await using var connection = await GetOpenNpgsqlConnectionAsync();
+            connection.Notification += (_, _) => refresh();
+
+            await using (var command = new NpgsqlCommand("LISTEN display_configurations_changed;", connection))
             {
-                connection.Notification += (_, _) => refresh();
-
-                var command = new NpgsqlCommand("LISTEN display_configurations_changed;", connection);
-                try
-                {
-                    await command.ExecuteNonQueryAsync(cancellationToken);
-                }
-                finally { await command.DisposeAsync(); }
-
-                while (!cancellationToken.IsCancellationRequested)
-                    await connection.WaitAsync(cancellationToken);
+                await command.ExecuteNonQueryAsync(cancellationToken);
             }
-            finally { await connection.DisposeAsync(); }
+
+            while (!cancellationToken.IsCancellationRequested)
+                await connection.WaitAsync(cancellationToken);
         }
 
         public async Task RefreshSystemConfigurationAsync(Action refresh, CancellationToken cancellationToken)
         {
-            var connection = await GetOpenNpgsqlConnectionAsync();
-            try
+            await using var connection = await GetOpenNpgsqlConnectionAsync();
+            connection.Notification += (_, _) => refresh();
+
+            await using (var command = new NpgsqlCommand("LISTEN system_configurations_changed;", connection))
             {
-                connection.Notification += (_, _) => refresh();
-
-                var command = new NpgsqlCommand("LISTEN system_configurations_changed;", connection);
-                try
-                {
-                    await command.ExecuteNonQueryAsync(cancellationToken);
-                }
-                finally { await command.DisposeAsync(); }
-
-                while (!cancellationToken.IsCancellationRequested)
-                    await connection.WaitAsync(cancellationToken);
+                await command.ExecuteNonQueryAsync(cancellationToken);
             }
-            finally { await connection.DisposeAsync(); }
+
+            while (!cancellationToken.IsCancellationRequested)
+                await connection.WaitAsync(cancellationToken);
         }
 
         public async Task BulkUpsertUiccPropertiesAsync(IList<UiccPropertyDto> properties, CancellationToken cancellationToken = default)
         {
             if (properties.Count == 0) return;
 
-            var connection = await GetOpenNpgsqlConnectionAsync();
-            try
-            {
-                var transaction = await connection.BeginTransactionAsync(cancellationToken);
-                try
-                {
-                    await new BulkUpsertBuilder<UiccPropertyDto>(connection)
-                        .Schema(SchemaName)
-                        .Table("uicc_property")
-                        .ExcludeColumns("Id")
-                        .OnConflict("vehicle_id", "device_type", "name")
-                        .UseTransaction(transaction)
-                        .ExecuteAsync(ToAsyncEnumerable(properties, cancellationToken), false, cancellationToken);
+            await using var connection = await GetOpenNpgsqlConnectionAsync();
+            await using var transaction = await connection.BeginTransactionAsync(cancellationToken);
 
-                    await transaction.CommitAsync(cancellationToken);
-                }
-                finally { await transaction.DisposeAsync(); }
-            }
-            finally { await connection.DisposeAsync(); }
+            await new BulkUpsertBuilder<UiccPropertyDto>(connection)
+                .Schema(SchemaName)
+                .Table("uicc_property")
+                .ExcludeColumns("Id")
+                .OnConflict("vehicle_id", "device_type", "name")
+                .UseTransaction(transaction)
+                .ExecuteAsync(ToAsyncEnumerable(properties, cancellationToken), false, cancellationToken);
+
+            await transaction.CommitAsync(cancellationToken);
         }
 
         #endregion
@@ -179,32 +154,24 @@ namespace Prireto.Onboarding.DataAccess.PostgreSQL.AppCode
 
         public async Task ImportVehicleGroupsAsync(IAsyncEnumerable<VehicleGroupDto> vehicleGroups)
         {
-            var connection = await GetOpenNpgsqlConnectionAsync();
-            try
-            {
-                await new BulkInsertBuilder<VehicleGroupDto>(connection)
-                    .Schema(SchemaName)
-                    .Table("vehicle_group")
-                    .ExcludeColumns("id", "vehicles")
-                    .DirectCopy()
-                    .ExecuteAsync(vehicleGroups);
-            }
-            finally { await connection.DisposeAsync(); }
+            await using var connection = await GetOpenNpgsqlConnectionAsync();
+            await new BulkInsertBuilder<VehicleGroupDto>(connection)
+                .Schema(SchemaName)
+                .Table("vehicle_group")
+                .ExcludeColumns("id", "vehicles")
+                .DirectCopy()
+                .ExecuteAsync(vehicleGroups);
         }
 
         public async Task ImportAssetTypesAsync(IAsyncEnumerable<AssetTypeDto> assetTypes)
         {
-            var connection = await GetOpenNpgsqlConnectionAsync();
-            try
-            {
-                await new BulkInsertBuilder<AssetTypeDto>(connection)
-                    .Schema(SchemaName)
-                    .Table("asset_type")
-                    .ExcludeColumns("id", "vehicles", "config")
-                    .DirectCopy()
-                    .ExecuteAsync(assetTypes);
-            }
-            finally { await connection.DisposeAsync(); }
+            await using var connection = await GetOpenNpgsqlConnectionAsync();
+            await new BulkInsertBuilder<AssetTypeDto>(connection)
+                .Schema(SchemaName)
+                .Table("asset_type")
+                .ExcludeColumns("id", "vehicles", "config")
+                .DirectCopy()
+                .ExecuteAsync(assetTypes);
         }
 
         private static async IAsyncEnumerable<UiccPropertyDto> ToAsyncEnumerable(
