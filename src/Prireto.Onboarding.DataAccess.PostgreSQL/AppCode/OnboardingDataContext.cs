@@ -79,7 +79,7 @@ namespace Prireto.Onboarding.DataAccess.PostgreSQL.AppCode
             new VehicleGroupDtoMap().Configure(modelBuilder.Entity<VehicleGroupDto>());
 
             modelBuilder
-                .HasDbFunction(typeof(OnboardingDataContext).GetMethod("VehicleMatchesFleet", [typeof(string), typeof(string)])!)
+                .HasDbFunction(typeof(OnboardingDataContext).GetMethod(nameof(VehicleMatchesFleet), [typeof(string), typeof(string)])!)
                 .HasName("vehicle_matches_fleet")
                 .HasSchema(SchemaName);
         }
